@@ -1,4 +1,5 @@
 using UnityEngine;
+using GoogleMobileAds.Api;
 
 
 public class AdMobScript : MonoBehaviour {
@@ -12,6 +13,8 @@ public class AdMobScript : MonoBehaviour {
     private int cunterOfShow = 0;
 
     private bool addMoney = false;
+    private bool addMoneyOnClose = false;
+    private InterstitialAd interstitial;
   
     /// <summary>
     /// The reward is applied in Update rather than from an ad callback, so money is added on the
@@ -34,11 +37,38 @@ public class AdMobScript : MonoBehaviour {
 
             if (Application.platform == RuntimePlatform.WindowsEditor)
                 id = "unexpected_platform";
+
+            interstitial = new InterstitialAd(id);
+            interstitial.OnAdClosed += HandleAdClosed;
+            interstitial.OnAdFailedToLoad += HandleAdFailedToLoad;
+            interstitial.LoadAd(new AdRequest.Builder().Build());
         }
     }
 
     public void ShowBanner(bool _addMoney = false)
     {
+        if (interstitial != null && interstitial.IsLoaded())
+        {
+            addMoneyOnClose = _addMoney;
+            interstitial.Show();
+        }
+    }
+
+    /// <summary>
+    /// Update pays the reward; the next interstitial is loaded for the next show.
+    /// </summary>
+    void HandleAdClosed(object sender, System.EventArgs args)
+    {
+        if (addMoneyOnClose)
+        {
+            addMoney = true;
+        }
+        LoadInterstitial();
+    }
+
+    void HandleAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
+    {
+        Debug.Log("Interstitial failed to load: " + args.Message);
     }
 
 

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.ObscuredTypes.Examples;
-using CodeStage.AntiCheat.Common;
-using CodeStage.AntiCheat.Detectors;
-using CodeStage.AntiCheat.Storage;
 using System;
 
 /// <summary>
@@ -153,6 +149,9 @@ public class ChangeCharacterEventHandler : MonoBehaviour {
 	}
 
 	public void buy() {
+		if (!currSelect.Equals (-1)) {
+			IapManager.Instance.BuyCharacter (currSelect + 1);
+		}
 	}
 
 	/// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DigitalRuby.ThunderAndLightning;
 
 public class EnemyManager : MonoBehaviour {
 	public GameObject[] EnemyBossExceptFirst;

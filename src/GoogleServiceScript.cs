@@ -46,6 +46,7 @@ public class GoogleServiceScript : MonoBehaviour
     {
         if (truePlatform && enable && IsAuthenticated())
         {
+            Social.ShowLeaderboardUI();
         }
     }
 

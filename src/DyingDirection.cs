@@ -1,0 +1,5 @@
+public enum DyingDirection {
+	none,
+	up,
+	down
+}
