@@ -3,6 +3,7 @@
 //   wait <seconds>                 runs the frame loop for that long
 //   key <KeyCode>                  presses a key for one frame
 //   show                           prints each active UILabel and UI Text
+// End of input pauses the app (OnApplicationPause) and saves the prefs.
 // Random is seeded from the first argument or GAME_SEED; the prefs folder is GAME_PREFS or a temp folder.
 using System;
 using System.Globalization;
@@ -27,6 +28,7 @@ public static class Program
             Console.WriteLine("> " + line);
             Command(line);
         }
+        Host.Pause();
         PlayerPrefs.Save();
     }
 

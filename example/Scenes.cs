@@ -342,7 +342,9 @@ public static class Scenes
 
         GameObject hudObject = Obj("EnemyHud");
         EnemyHudManager enemyHud = Add<EnemyHudManager>(hudObject);
-        Add<UIFollowTarget>(hudObject).target = firstBoss.transform;
+        UIFollowTarget follow = Add<UIFollowTarget>(hudObject);
+        follow.target = firstBoss.transform;
+        follow.destroyWithTarget = false;
         enemyHud.level = Label("BossLevel", hudObject);
         enemyHud.bossIcon = Add<UISprite>(Obj("BossIcon", hudObject));
         enemyHud.energyBar = Add<UISlider>(Obj("EnergyBar", hudObject));

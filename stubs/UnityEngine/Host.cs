@@ -67,6 +67,13 @@ namespace UnityStandIn
             Frame();
         }
 
+        // The app goes to the background (Android's home key, or the end of a run): OnApplicationPause(true).
+        public static void Pause()
+        {
+            foreach (MonoBehaviour b in Runtime.behaviours.ToArray())
+                if (b.awoken && b.go.activeInHierarchy) Runtime.Send(b, "OnApplicationPause", true);
+        }
+
         public static void Seed(int seed) { UnityEngine.Random.rng = new System.Random(seed); }
 
         // A prefab: a template object outside the scene, found by no search and run by no loop, that Instantiate copies.
