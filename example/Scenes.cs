@@ -246,7 +246,7 @@ public static class Scenes
         CameraMovingScript rigMover = Add<CameraMovingScript>(rig);
         rigMover.movingSpeed = 0.5f;
         GameObject destroyer = At(Obj("Destroyer", rig), 4, 0, -8);
-        Box(destroyer, new Vector3(40, 6, 1), true);
+        Box(destroyer, new Vector3(40, 1, 1), true);
         Add<Rigidbody>(destroyer).useGravity = false;
         Add<Destroyer>(destroyer);
         GameObject border = At(Obj("Border", rig, "Border"), 4, 0, -3);
@@ -268,7 +268,7 @@ public static class Scenes
         enemyManager.shotCtrl = Add<ShotControl>(gun);
         enemyManager.EnemyBossExceptFirst = new GameObject[40];
         for (int i = 0; i < 40; i++) enemyManager.EnemyBossExceptFirst[i] = Boss(Host.Prefab("Boss" + (i + 1)), i % 2 == 0 ? Shot.Aiming : Shot.Circular);
-        GameObject firstBoss = Boss(At(Obj("EnemyHelli", enemies), -2.8f, -2.88f, 11), Shot.Circular);
+        GameObject firstBoss = Boss(At(Obj("EnemyHelli", enemies), -2.8f, -2.88f, 11), null);
 
         GameObject cameraObject = At(Obj("MainCamera", rig, "MainCamera"), 3.2f, 8, -5);
         Camera camera = Add<Camera>(cameraObject);
@@ -420,7 +420,7 @@ public static class Scenes
         ground.buildings = System.Array.ConvertAll(names, n => buildings[n]);
         // Every zombie piece has a portal on line 4 of its section, column 3 (the first section keeps
         // lines -1..5 free of buildings, so a run can reach it).
-        if (index < 4) Portal(At(Obj("Portal", piece), 1, 0.5f, -9));
+        if (index < 4) Portal(At(Obj("Portal", piece), 1, 1.2f, -9));
         if (index == 9) Add<GateScript>(Model(At(Obj("Gate", piece), 0, 0, -2)));
         if (index == 12)
         {
@@ -450,15 +450,18 @@ public static class Scenes
     static GameObject Portal(GameObject portal)
     {
         Portal script = Add<Portal>(portal);
-        Box(portal, new Vector3(0.6f, 1, 0.6f), true);
+        // Floats above the bullets' height; a jumping player reaches it.
+        Box(portal, new Vector3(0.6f, 0.6f, 0.6f), true);
         Model(portal);
-        script.teleportParticleSys = Add<ParticleSystem>(Model(Obj("TeleportParticles", portal)));
+        script.teleportParticleSys = Add<ParticleSystem>(Obj("TeleportParticles", portal));
+        Add<MeshRenderer>(script.teleportParticleSys.gameObject);
         script.teleportParticleSys.playOnAwake = false;
         script.activeParticles = Add<ParticleSystem>(Obj("ActiveParticles", portal));
         return portal;
     }
 
-    static GameObject Boss(GameObject boss, Shot shot)
+    // Bosses after the first also fire rings or aimed bursts (Shooter).
+    static GameObject Boss(GameObject boss, Shot? shot)
     {
         boss.tag = "EnemyHelli";
         Add<Shake>(boss);
@@ -466,9 +469,10 @@ public static class Scenes
         Box(Obj("Body", boss, "EnemyHelli"), new Vector3(2, 1, 2));
         Box(At(Obj("Rotor", boss), 0, 0.6f, 0), new Vector3(2, 0.1f, 0.3f));
         Add<ParticleSystem>(Obj("Explosion", boss)).playOnAwake = false;
+        if (shot == null) return boss;
         Shooter shooter = Add<Shooter>(boss);
         shooter.firePosition = boss.transform;
-        shooter.shot = shot;
+        shooter.shot = shot.Value;
         return boss;
     }
 
