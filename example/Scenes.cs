@@ -383,7 +383,7 @@ public static class Scenes
         menu.aboutMenu.SetActive(false);
         menu.makeMoneyButtons = new[] { Obj("FreeCoinsButton", menu.mainMenu) };
         menu.score = scoreObject;
-        menu.timers = new[] { UIText("RemainTimer", menu.mainMenu, "", false).gameObject };
+        menu.timers = new[] { UIText("RemainTimer", menu.mainMenu).gameObject };
         menu.languageManger = language;
 
         settings.soundImage = Add<Image>(Obj("SoundImage", menu.settingsMenu));

@@ -32,10 +32,15 @@ public class MenuScript : MonoBehaviour {
             googleServiceScript = startGame.GetComponent<GoogleServiceScript>();
             adMobScript = startGame.GetComponent<AdMobScript>();
         }
+        EnableDisableMakeMoney(CheckDate());
     }
     
     public void RestartLevel () {
         Application.LoadLevel("Level1");
+    }
+
+    public void ChangeFlight () {
+        Application.LoadLevel("ChangeFlight");
     }
 
     public void ShowMainMenu()

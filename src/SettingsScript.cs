@@ -111,5 +111,8 @@ public class SettingsScript : MonoBehaviour {
 	public void EnableSound(){
 		// Pauses the global listener, which silences all audio, not just this scene.
 		AudioListener.pause = !sound;
+		// MainScript mutes the game's music and effects unless these read 1.
+		ObscuredPrefs.SetInt("BgmSetting", sound ? 1 : 0);
+		ObscuredPrefs.SetInt("EffectSetting", sound ? 1 : 0);
 	}
 }
