@@ -620,6 +620,7 @@ public class MainScript : MonoBehaviour
         }
         else
         {
+            helliShaker.setShake(0.8f, helliPivotY);
             if (isAssistMissile)
             {
                 soundManager.PlayBossDeadSound();
@@ -658,6 +659,7 @@ public class MainScript : MonoBehaviour
         enemyManager.startBulletFire(levelManager.getBulletVelocity(), levelManager.getBossLevel());
         GameObject boss = enemyManager.respawnBoss();
         enemyHelliTransform = boss.transform;
+        helliShaker = boss.GetComponent<Shake>();
         isAliveBoss = true;
         enemyHud.transform.gameObject.SetActive(true);
         enemyHud.GetComponent<UIFollowTarget>().target = enemyHelliTransform;
