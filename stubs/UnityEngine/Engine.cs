@@ -251,12 +251,14 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool mute;
+        public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
         public AudioClip lastOneShot { get; private set; }
         public int oneShots { get; private set; }
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
+        internal override void Activated() { if (playOnAwake && clip != null) Play(); }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
