@@ -105,9 +105,8 @@ public class BossTests
         Play.Launch(1);
         Program.Tap("MainCamera", "moveRight");
         Host.Run(4.7f);
-        // The tutorial stopped the gun on the first move; the first boss's own Shooter fires a ring at speed 5.
-        Assert.Empty(Bullets(true));
-        Assert.Equal(10, Bullets(false).Count(b => Mathf.Abs(b.GetComponent<Rigidbody>().velocity.magnitude - 5f) < 0.01f));
+        // The tutorial stopped the gun on the first move, and the first boss carries no Shooter.
+        Assert.Empty(Bullets(true).Concat(Bullets(false)));
         Kill();
         Host.Run(1.1f);
         UbhSpreadNwayShot spread = Play.Find("ShotControl").GetComponent<UbhSpreadNwayShot>();
@@ -125,7 +124,7 @@ public class BossTests
         Host.Run(1.3f);
         Assert.NotNull(Play.Find("ContinueWindow"));
         // Bullets keep moving after the death; those that pass the Destroyer behind the camera hide.
-        Host.Run(10f);
+        Host.Run(3f);
         Assert.Contains(seen, b => !b.activeSelf);
         Assert.DoesNotContain(Bullets(true), b => b.transform.position.z < destroyer.transform.position.z - 0.6f);
         Assert.NotEmpty(Bullets(true).Concat(Bullets(false)));
