@@ -225,17 +225,6 @@ public static class Scenes
         exp.expBar = Add<UISlider>(Obj("ExpSlider", expObject));
         exp.levelText = Label("PlayerLevel", expObject);
 
-        GameObject hud = Obj("playerHud", null, "playerHud");
-        Add<UIFollowTarget>(hud);
-        GameObject deadSprite = Obj("DeadSprite", hud);
-        TweenPosition deadMove = Add<TweenPosition>(deadSprite);
-        deadMove.to = new Vector3(0, 2, 0);
-        deadMove.enabled = false;
-        TweenScale deadScale = Add<TweenScale>(deadSprite);
-        deadScale.to = new Vector3(2, 2, 2);
-        deadScale.enabled = false;
-        Add<UISprite>(deadSprite).enabled = false;
-
         Add<ParticleSystem>(Obj("LevelUpParticle", null, "LevelUpParticle")).playOnAwake = false;
         Light sun = Add<Light>(Obj("Sun", null, "Sun"));
         At(Obj("ShopCharactersRespawn", null, "ShopCharactersRespawn"), 0, 50, 0);
@@ -305,6 +294,7 @@ public static class Scenes
         ContinueEventHandler continueHandler = Add<ContinueEventHandler>(continueWindow);
         continueHandler.resultWindow = resultWindow;
         continueHandler.mainScript = main;
+        Label("ContinueTitle", continueWindow, "Continue?");
         GameObject creditWindow = Obj("CreditWindow", null, null, false);
         Add<CreditEventHandler>(creditWindow).resultWindow = resultWindow;
         GameObject gachaWindow = Obj("GachaWindow", null, null, false);
@@ -479,6 +469,17 @@ public static class Scenes
         Add<CharacterLogistic>(character).characterCost = cost;
         Add<RotationScript>(character);
         Add<ParticleSystem>(Obj("Smoke", character)).playOnAwake = false;
+        // Each player brings its own death HUD: continueInGame destroys the used one.
+        GameObject hud = Obj("playerHud", character, "playerHud");
+        Add<UIFollowTarget>(hud).target = character.transform;
+        GameObject deadSprite = Obj("DeadSprite", hud);
+        TweenPosition deadMove = Add<TweenPosition>(deadSprite);
+        deadMove.to = new Vector3(0, 2, 0);
+        deadMove.enabled = false;
+        TweenScale deadScale = Add<TweenScale>(deadSprite);
+        deadScale.to = new Vector3(2, 2, 2);
+        deadScale.enabled = false;
+        Add<UISprite>(deadSprite).enabled = false;
         return character;
     }
 

@@ -8,7 +8,8 @@ public class BorderScript : MonoBehaviour {
 	public GameObject ufoPrefab;
 
 	void OnTriggerEnter(Collider _collider) {
-		if (!ufoInstantiate && _collider.GetComponent<CharacterLogistic>() != null) {
+		// Only the player: a body left by an earlier death is no one to take.
+		if (!ufoInstantiate && _collider.transform == Camera.main.GetComponent<MainScript>().GetPlayerTransform()) {
 			// UFO.Start places it above the player.
 			Instantiate(ufoPrefab, ufoPrefab.transform.position, ufoPrefab.transform.rotation);
 			ufoInstantiate = true;

@@ -70,7 +70,8 @@ public class CharacterLogistic : MonoBehaviour {
 
 	private void die(bool _fromBullet) {
 		MainScript mainScript = Camera.main.GetComponent<MainScript>();
-		if (invincible || !mainScript.isPlayerAlive || mainScript.GetStopGame()) {
+		// A body left by an earlier death is not the player and kills no one.
+		if (invincible || transform != mainScript.GetPlayerTransform() || !mainScript.isPlayerAlive || mainScript.GetStopGame()) {
 			return;
 		}
 		if (_fromBullet) {

@@ -61,6 +61,6 @@ public class ScoreHandler : MonoBehaviour {
 	// вернуть лучший рекорд 
 	public long getBestScore(){
 		// Reads storage rather than recordSaved, so it reflects the last SaveRecord.
-		return long.Parse( ObscuredPrefs.GetString ("Parm2") );
+		return ObscuredPrefs.HasKey("Parm2") ? long.Parse( ObscuredPrefs.GetString ("Parm2") ) : 0;
 	}
 }
