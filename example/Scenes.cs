@@ -246,7 +246,7 @@ public static class Scenes
         CameraMovingScript rigMover = Add<CameraMovingScript>(rig);
         rigMover.movingSpeed = 0.5f;
         GameObject destroyer = At(Obj("Destroyer", rig), 4, 0, -8);
-        Box(destroyer, new Vector3(40, 6, 1), true);
+        Box(destroyer, new Vector3(40, 1.1f, 1), true);
         Add<Rigidbody>(destroyer).useGravity = false;
         Add<Destroyer>(destroyer);
         GameObject border = At(Obj("Border", rig, "Border"), 4, 0, -3);
@@ -360,10 +360,13 @@ public static class Scenes
         main.naviManager = navi;
         main.levelManager = levels;
         main.pauseWindow = Obj("PauseWindow", null, null, false);
+        Label("PauseTitle", main.pauseWindow, "Pause");
         main.resultWindow = resultWindow;
         main.continueWindow = continueWindow;
         main.quitWindow = Obj("QuitWindow", null, null, false);
+        Label("QuitTitle", main.quitWindow, "Quit?");
         main.firstShot = Obj("FirstShot", null, null, false);
+        Label("FirstShotHint", main.firstShot, "Tap to shoot");
         main.uniShare = share;
         main.bgmSource = Add<AudioSource>(Obj("Bgm", cameraObject));
         main.mainBgm = Named<AudioClip>("mainBgm");
@@ -419,7 +422,7 @@ public static class Scenes
         // Every zombie piece has a portal on line 4 of its section, column 3 (the first section keeps
         // lines -1..5 free of buildings, so a run can reach it).
         if (index < 4) Portal(At(Obj("Portal", piece), 1, 0.5f, -9));
-        if (index == 9) Add<GateScript>(Model(At(Obj("Gate", piece), 0, 0, -2)));
+        if (index == 9) Add<GateScript>(Add<MeshRenderer>(At(Obj("Gate", piece), 0, 0, -2)).gameObject);
         if (index == 12)
         {
             GameObject platform = Model(At(Obj("MovingPlatform", piece), 2, 0.3f, -5));
@@ -427,6 +430,7 @@ public static class Scenes
             MovingPlatform mover = Add<MovingPlatform>(platform);
             mover.moveDirection = Vector3.right;
             mover.movingSpeed = 0.5f;
+            mover.move = true;
             GameObject platforms = At(Obj("Platforms", piece), 0, 0.3f, -10);
             Add<GroundWithPlatform>(platforms).platformMaterials = platformMaterials;
             GameObject jump = Model(At(Obj("JumpPlatform", platforms, "JumpPlatform"), 2, 0, 0));
@@ -441,6 +445,7 @@ public static class Scenes
             Box(hover, new Vector3(1, 0.2f, 1));
             Add<Rigidbody>(hover).useGravity = false;
             Add<HoveringEffect>(hover).hover = true;
+            Box(At(Obj("HoverRange", piece), 6, 1, -12), new Vector3(1, 1, 1), true);
         }
         return piece;
     }
@@ -448,9 +453,10 @@ public static class Scenes
     static GameObject Portal(GameObject portal)
     {
         Portal script = Add<Portal>(portal);
-        Box(portal, new Vector3(0.6f, 1, 0.6f), true);
+        Box(portal, new Vector3(0.6f, 0.6f, 0.6f), true, new Vector3(0, 0.6f, 0));
         Model(portal);
-        script.teleportParticleSys = Add<ParticleSystem>(Model(Obj("TeleportParticles", portal)));
+        script.teleportParticleSys = Add<ParticleSystem>(Obj("TeleportParticles", portal));
+        Add<MeshRenderer>(script.teleportParticleSys.gameObject);
         script.teleportParticleSys.playOnAwake = false;
         script.activeParticles = Add<ParticleSystem>(Obj("ActiveParticles", portal));
         return portal;

@@ -892,19 +892,19 @@ public class MainScript : MonoBehaviour
             case "zombieMapFour(Clone)":
                 _erasedObj.SetActive(false);
                 break;
-            case "infiniteMapOne":
+            case "infiniteMapOne(Clone)":
                 _erasedObj.SetActive(false);
                 break;
-            case "infiniteMapTwo":
+            case "infiniteMapTwo(Clone)":
                 _erasedObj.SetActive(false);
                 break;
-            case "infiniteMapThree":
+            case "infiniteMapThree(Clone)":
                 _erasedObj.SetActive(false);
                 break;
-            case "InfiniteMapFour":
+            case "InfiniteMapFour(Clone)":
                 _erasedObj.SetActive(false);
                 break;
-            case "InfiniteMapFive":
+            case "InfiniteMapFive(Clone)":
                 _erasedObj.SetActive(false);
                 break;
             case "FarmMapOne(Clone)":
