@@ -60,9 +60,14 @@ public class PortalLogistic : MonoBehaviour {
         mainScript.cellXPlayerPosition = Mathf.RoundToInt(value.x);
         mainScript.cellYPlayerPosition = Mathf.RoundToInt(value.y);
         // The cell's xCell vector holds world x and z, and the player is dropped at height 0.5.
-        // The score rises by the number of rows skipped.
+        // The score rises by the number of rows skipped. A continue brings a new player, so it is read here.
+        playerTransform = mainScript.GetPlayerTransform();
         playerTransform.position = new Vector3(value.x, 0.5f, value.y);
         scoreHandler.IncreaseScore(maxCellTeleport);
+        if (mainScript.GetAchivementScript() != null)
+        {
+            mainScript.GetAchivementScript().IncreaseTeleportCounter();
+        }
 
     }
 

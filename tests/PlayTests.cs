@@ -114,6 +114,7 @@ public class PlayTests
     public void APortalMovesThePlayerToTheFirstFreeCellAheadAndScoresTheRows()
     {
         Play.Launch();
+        GameObject.FindGameObjectWithTag("StartGame").GetComponent<AchivementScript>().maxTeleport = 1;
         int rows = 2;
         while (Busy(3, 4 + rows)) rows++;
         Move("Up");
@@ -122,6 +123,7 @@ public class PlayTests
         Assert.Equal(4 + rows, M.cellYPlayerPosition);
         Assert.Equal(4f + rows, Player.position.z, 1);
         Assert.Equal(rows.ToString(), Play.Text("ScoreLabel"));
+        Assert.Equal(100, ((SignInStandIn)Social.Active).achievements["achievement-teleportator"]);
         Assert.Empty(Host.Errors);
     }
 
