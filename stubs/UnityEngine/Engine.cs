@@ -18,7 +18,7 @@ namespace UnityEngine
         public static float timeScale = 1f;
     }
 
-    public enum KeyCode { None, Escape, Space, Return, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -37,7 +37,7 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { WindowsEditor, Android }
-    public enum SystemLanguage { English, Russian, Korean, Japanese, German, French, Spanish }
+    public enum SystemLanguage { English, Russian }
 
     public static class Application
     {
@@ -109,7 +109,7 @@ namespace UnityEngine
         }
     }
 
-    // Kept in a plain file in the host's prefs folder: a line a key, "key<TAB>i|f|s<TAB>value".
+    // Kept in a plain file in the host's prefs folder: a line a key, "key<TAB>i|s<TAB>value".
     public static class PlayerPrefs
     {
         static Dictionary<string, object> values;
@@ -126,8 +126,7 @@ namespace UnityEngine
                         string[] p = line.Split('\t');
                         if (p.Length != 3) continue;
                         string v = Uri.UnescapeDataString(p[2]);
-                        values[Uri.UnescapeDataString(p[0])] = p[1] == "i" ? (object)int.Parse(v, CultureInfo.InvariantCulture)
-                            : p[1] == "f" ? (object)float.Parse(v, CultureInfo.InvariantCulture) : v;
+                        values[Uri.UnescapeDataString(p[0])] = p[1] == "i" ? (object)int.Parse(v, CultureInfo.InvariantCulture) : v;
                     }
                 return values;
             }
@@ -144,12 +143,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Values[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-        public static void SetFloat(string key, float value) { Values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetString(string key, string value) { Values[key] = value; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
@@ -158,7 +154,7 @@ namespace UnityEngine
             List<string> lines = new List<string>();
             foreach (KeyValuePair<string, object> p in Values)
             {
-                string type = p.Value is int ? "i" : p.Value is float ? "f" : "s";
+                string type = p.Value is int ? "i" : "s";
                 lines.Add(Uri.EscapeDataString(p.Key) + "\t" + type + "\t" + Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
             }
             File.WriteAllLines(FilePath, lines);
@@ -167,9 +163,8 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level;
+        public static int level { get; private set; }
         public static void SetQualityLevel(int index) { level = index; }
-        public static int GetQualityLevel() { return level; }
     }
 
     public class Shader : Object

@@ -5,20 +5,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public bool useGravity = true;
-        public float mass = 1f;
 
+        // Mass 1: an impulse changes the velocity by the force, a force by the force times the step.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            float scale = mode == ForceMode.Impulse ? 1f / mass : mode == ForceMode.VelocityChange ? 1f
-                : mode == ForceMode.Acceleration ? Time.deltaTime : Time.deltaTime / mass;
-            velocity += force * scale;
+            velocity += mode == ForceMode.Impulse ? force : force * Time.deltaTime;
         }
 
         public void MovePosition(Vector3 position) { transform.position = position; }
@@ -32,7 +30,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly int id = ++lastId;
         public bool enabled = true;
         public bool isTrigger;
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         internal virtual Vector3 Center { get { return Vector3.zero; } }
         internal virtual Vector3 Size { get { return Vector3.one; } }
@@ -97,7 +94,7 @@ namespace UnityEngine
                 Math.Abs(ax.x * s.x) + Math.Abs(ay.x * s.y) + Math.Abs(az.x * s.z),
                 Math.Abs(ax.y * s.x) + Math.Abs(ay.y * s.y) + Math.Abs(az.y * s.z),
                 Math.Abs(ax.z * s.x) + Math.Abs(ay.z * s.y) + Math.Abs(az.z * s.z));
-            return new Box { c = c, body = c.attachedRigidbody, min = centre - e, max = centre + e };
+            return new Box { c = c, body = c.GetComponentInParent<Rigidbody>(), min = centre - e, max = centre + e };
         }
 
         // Like Unity, a pair reports only when at least one side has a Rigidbody, and not when both share one.
