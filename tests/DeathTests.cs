@@ -77,6 +77,14 @@ public class DeathTests
         // (Bullets are cleared meanwhile: one that touches a portal would carry the body away.)
         while (Play.Find("CameraRig").transform.position.z < 4.6f) { Play.Main.deleteAllBullets(); Host.Frame(); }
         Assert.Null(Play.Find("UFO(Clone)"));
+
+        // The portal on line 4 carries the new player ahead, not the old body.
+        float bodyZ = body.position.z;
+        Program.Tap("MainCamera", "moveUp");
+        Host.Run(0.6f);
+        Assert.True(Play.Main.cellYPlayerPosition > 4);
+        Assert.Equal(Play.Main.cellYPlayerPosition, player.position.z, 1);
+        Assert.Equal(bodyZ, body.position.z, 1);
     }
 
     [Fact]
