@@ -160,6 +160,8 @@ public class ShopTests
         Assert.Empty(Host.Errors);
     }
 
+    static readonly string[] Packs = { "inAppPurchaseOne", "inAppPurchaseTwo", "inAppPurchaseThree", "inAppPurchaseFour" };
+
     [Fact]
     public void CoinPacksAddNothingUnpaidAndTheirAmountWhenPaid()
     {
@@ -167,7 +169,7 @@ public class ShopTests
         Results(250);
         Assert.Equal("250", Play.Text("ResultCoin"));
         Program.Tap("ResultWindow", "changeToInAppPanel");
-        foreach (string buy in new[] { "inAppPurchaseOne", "inAppPurchaseTwo", "inAppPurchaseThree", "inAppPurchaseFour" })
+        foreach (string buy in Packs)
             Program.Tap("ResultWindow", buy);
         Program.Tap("ResultWindow", "backToResultPanel");
         Assert.Equal(250, ObscuredPrefs.GetInt("Parm1"));
@@ -175,7 +177,7 @@ public class ShopTests
 
         Paid(() =>
         {
-            foreach (string buy in new[] { "inAppPurchaseOne", "inAppPurchaseTwo", "inAppPurchaseThree", "inAppPurchaseFour" })
+            foreach (string buy in Packs)
                 Program.Tap("ResultWindow", buy);
         });
         Program.Tap("ResultWindow", "backToResultPanel");
