@@ -246,6 +246,14 @@ public static class Scenes
         Box(borderScript.ufoPrefab, new Vector3(1.5f, 0.5f, 1.5f));
         Box(borderScript.ufoPrefab, new Vector3(0.6f, 4.2f, 0.6f), true, new Vector3(0, -2.6f, 0));
         At(Obj("JetBlue", rig, "JetBlue"), 3, 0, 1);
+        // Zones ahead of the camera at the player's feet (below bullets and platforms): a player who
+        // runs ahead speeds the rig up; once the rig has caught up, the nearer zone gives the speed back.
+        MainCameraPositionScript ahead = Add<MainCameraPositionScript>(At(Obj("SpeedUpZone", rig), 4, -0.4f, 24));
+        Box(ahead.gameObject, new Vector3(40, 0.4f, 32), true);
+        ahead.movingSpeed = 4;
+        MainCameraPositionScript behind = Add<MainCameraPositionScript>(At(Obj("ReturnSpeedZone", rig), 4, -0.4f, 4));
+        Box(behind.gameObject, new Vector3(40, 0.4f, 4), true);
+        behind.forvard = false;
         SelfDestroyer sign = Add<SelfDestroyer>(Model(Obj("StartSign")));
         sign.target = rig;
         sign.triggerDistance = 10;

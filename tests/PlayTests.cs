@@ -187,12 +187,11 @@ public class PlayTests
         Assert.Empty(Host.Errors);
     }
 
-    // A player that keeps a few lines ahead of the moving camera rig, going round buildings.
-    static void KeepAhead(ref int best)
+    // A player who runs ahead without waiting for the camera rig, going round buildings.
+    static void RunAhead(ref int best)
     {
         int x0 = M.cellXPlayerPosition, y0 = M.cellYPlayerPosition;
         best = System.Math.Max(best, y0);
-        if (y0 > Rig.position.z + 3) return;
         SortedList grid = M.GetGrid();
         Dictionary<(int, int), (int, int)> from = new Dictionary<(int, int), (int, int)> { [(x0, y0)] = (x0, y0) };
         Queue<(int, int)> open = new Queue<(int, int)>(from.Keys);
@@ -227,17 +226,17 @@ public class PlayTests
         hits.invincibleTime = 1e6f;
         hits.startInvincibleMode();
         int best = 1;
-        for (int i = 0; i < 1000; i++)
+        for (int i = 0; i < 150; i++)
         {
-            KeepAhead(ref best);
-            Host.Run(0.2f);
+            RunAhead(ref best);
+            Host.Run(0.4f);
+            Assert.True(M.GetLastGridLine() > M.cellYPlayerPosition + 8);
         }
-        Assert.True(best > 95);
+        Assert.True(best > 120);
         float destroyer = Play.Find("Destroyer").transform.position.z;
         List<GameObject> pieces = Host.Objects.Where(o => o.activeInHierarchy && o.GetComponent<GroundScript>() != null).ToList();
         Assert.All(pieces, p => Assert.StartsWith(theme.ToString(), p.name, System.StringComparison.OrdinalIgnoreCase));
         Assert.DoesNotContain(pieces, p => p.transform.position.z < destroyer);
-        Assert.True(M.GetLastGridLine() > Rig.position.z + 20);
         Assert.All(Host.Objects.Where(o => o.name.EndsWith("Pool") && o.name.Contains("Map")), o => Assert.Equal(3, o.GetComponent<EZObjectPool>().ObjectList.Count));
         Assert.Null(Play.Find("StartSign"));
         Assert.Empty(Host.Errors);
