@@ -97,7 +97,8 @@ public class GroundScript : MonoBehaviour
             // positionID + 1 cell to mark busy.
             int positionID = UnityEngine.Random.Range(0, currentGridLine.Length - 1);
 
-            if (UniqueValue(positionID, buildingPositions))
+            // A cell already busy (the second cell of a two-cell building) is skipped as well.
+            if (UniqueValue(positionID, buildingPositions) && !currentGridLine[positionID].busy)
             {
                 buildingPositions[i] = positionID;
 

@@ -213,6 +213,19 @@ public class PlayTests
         }
     }
 
+    // Cells taken by the active buildings: a two-cell building takes the cell on its right too.
+    static List<(int, int)> BuildingCells()
+    {
+        List<(int, int)> cells = new List<(int, int)>();
+        foreach (GameObject b in Host.Objects.Where(o => o.activeInHierarchy && o.CompareTag("Building")))
+        {
+            (int x, int z) cell = (Mathf.RoundToInt(b.transform.position.x), Mathf.RoundToInt(b.transform.position.z));
+            cells.Add(cell);
+            if (new[] { "Fish", "FishBoat", "GreenCar", "RedCar", "Tires" }.Contains(b.name)) cells.Add((cell.x + 1, cell.z));
+        }
+        return cells;
+    }
+
     [Theory]
     [InlineData(GameTheme.Zombie)]
     [InlineData(GameTheme.Infinite)]
@@ -233,11 +246,14 @@ public class PlayTests
             Assert.True(M.GetLastGridLine() > M.cellYPlayerPosition + 8);
         }
         Assert.True(best > 120);
+        List<(int, int)> cells = BuildingCells();
+        Assert.Equal(cells.Count, cells.Distinct().Count());
         float destroyer = Play.Find("Destroyer").transform.position.z;
         List<GameObject> pieces = Host.Objects.Where(o => o.activeInHierarchy && o.GetComponent<GroundScript>() != null).ToList();
         Assert.All(pieces, p => Assert.StartsWith(theme.ToString(), p.name, System.StringComparison.OrdinalIgnoreCase));
         Assert.DoesNotContain(pieces, p => p.transform.position.z < destroyer);
-        Assert.All(Host.Objects.Where(o => o.name.EndsWith("Pool") && o.name.Contains("Map")), o => Assert.Equal(3, o.GetComponent<EZObjectPool>().ObjectList.Count));
+        // Up to four pieces lie between the Destroyer and the end of the map, and one more is built before one leaves.
+        Assert.All(Host.Objects.Where(o => o.name.EndsWith("Pool") && o.name.Contains("Map")), o => Assert.InRange(o.GetComponent<EZObjectPool>().ObjectList.Count, 3, 5));
         Assert.Null(Play.Find("StartSign"));
         Assert.Empty(Host.Errors);
     }
