@@ -8,9 +8,9 @@ public class GroundWithPlatform : MonoBehaviour
 
     /// <summary>
     /// Gives every renderer under the platform a random material and marks some jump platforms for
-    /// the effect.
+    /// the effect, in Awake so the marks are set before any JumpPlatformEffect.Start reads them.
     /// </summary>
-    void Start ()
+    void Awake ()
     {
         Transform[] platformChildren = GetComponentsInChildren<Transform>();
         foreach (Transform trans in platformChildren)

@@ -69,9 +69,11 @@ public class HoveringEffect : MonoBehaviour
 
     void OnCollisionEnter (Collision _collision)
     {
-        // The first collision stops hovering for good, as hoverLoc is never set back to true.
+        // The first collision stops hovering for good, as hoverLoc is never set back to true;
+        // only that first contact launches, breaks or hangs the platform.
+        bool firstContact = hoverLoc;
         hoverLoc = false;
-        if (hover)
+        if (hover && firstContact)
         {
             if (dyingDirection == DyingDirection.up)
             {

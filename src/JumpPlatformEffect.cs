@@ -34,7 +34,7 @@ public class JumpPlatformEffect : MonoBehaviour
         }
 
         thisAnimator = GetComponent<Animator>();
-        // addEffect must be set before Start runs; GroundWithPlatform sets it in its own Start.
+        // addEffect must be set before Start runs; GroundWithPlatform sets it in its own Awake.
         if (addEffect)
         {
             if (Random.Range(0, 100) > dyingChance)

@@ -126,7 +126,7 @@ public class MenuScript : MonoBehaviour {
                 createdDate.AddHours(hourToWait).Minute,
                 createdDate.AddHours(hourToWait).Second);
 
-            ObscuredPrefs.SetString("Parm5", System.DateTime.Now.ToString(DateFormat));
+            ObscuredPrefs.SetString("Parm5", System.DateTime.Now.ToString(DateFormat, CultureInfo.InvariantCulture));
             ObscuredPrefs.Save();
             return false;
         }
@@ -143,7 +143,7 @@ public class MenuScript : MonoBehaviour {
     /// </summary>
     public void ShowBanner()
     {
-        ObscuredPrefs.SetString("Parm5", System.DateTime.Now.ToString(DateFormat));
+        ObscuredPrefs.SetString("Parm5", System.DateTime.Now.ToString(DateFormat, CultureInfo.InvariantCulture));
         ObscuredPrefs.Save();       
         if (adMobScript != null)
         {

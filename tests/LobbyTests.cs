@@ -85,6 +85,19 @@ public class LobbyTests
         Assert.NotNull(Play.Find("FreeCoinsButton"));
         Assert.Null(Play.Find("RemainTimer"));
 
+        // A device whose time separator is "." still reads its own stamp back when the wait is over.
+        CultureInfo culture = CultureInfo.CurrentCulture, dots = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        dots.DateTimeFormat.TimeSeparator = ".";
+        CultureInfo.CurrentCulture = dots;
+        try
+        {
+            Tap("Menu", "ShowBanner");
+            Play.Find("Menu").GetComponent<MenuScript>().hourToWait = 0;
+            Tap("Menu", "ShowMainMenu");
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
+        Assert.NotNull(Play.Find("FreeCoinsButton"));
+
         ObscuredPrefs.SetString("Parm5", "not a date");
         Relaunch();
         Assert.Null(Play.Find("FreeCoinsButton"));

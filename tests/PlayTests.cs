@@ -134,8 +134,15 @@ public class PlayTests
     {
         Play.Launch();
         GameObject copy = Play.Find("SeaMapOnePool").GetComponent<EZObjectPool>().ObjectList.First(o => !o.activeSelf);
-        copy.GetComponentsInChildren<GroundWithPlatform>(true)[0].hoveringChance = -1;
+        // Unity does not order Start between objects: this marker is started after the jump platform.
+        GroundWithPlatform marker = copy.GetComponentsInChildren<GroundWithPlatform>(true)[0];
+        GroundWithPlatform lateMarker = marker.gameObject.AddComponent<GroundWithPlatform>();
+        lateMarker.platformMaterials = marker.platformMaterials;
+        lateMarker.hoveringChance = -1;
+        Object.Destroy(marker);
+        Host.Frame();
         copy.GetComponentsInChildren<JumpPlatformEffect>(true)[0].dyingChance = -1;
+        copy.GetComponentsInChildren<HoveringEffect>(true)[0].dyingChance = 100;
         GameObject sea = Pooled("SeaMapOnePool", new Vector3(2, -0.2f, 60));
         Assert.Same(copy, sea);
         Transform moving = Child(sea, "MovingPlatform"), hover = Child(sea, "HoveringPlatform"), jump = Child(sea, "JumpPlatform");
@@ -148,6 +155,13 @@ public class PlayTests
         }
         Assert.InRange(high, 1.2f, 1.6f);
         Assert.InRange(low, 0f, 0.3f);
+        // Only the first contact hangs the hovering platform on a spring.
+        for (int i = 0; i < 2; i++)
+        {
+            Player.position = hover.position + Vector3.up;
+            Host.Run(0.5f);
+        }
+        Assert.Single(hover.GetComponents<SpringJoint>());
         Player.position = moving.position + Vector3.up;
         Host.Run(0.5f);
         Assert.Same(moving, Player.parent);
