@@ -89,7 +89,7 @@ public class ChangeCharacterEventHandler : MonoBehaviour {
 	/// character is not owned.
 	/// </summary>
 	private void setNeedLevelList() {
-		currentUserLevel = ObscuredPrefs.GetInt ("CharacterLevel");
+		currentUserLevel = ObscuredPrefs.GetInt ("CharacterLevel", 1);
 		for (int index = 0; index < numOfCharacter; index++) {
 			if (currentUserLevel < characterData.needLevel[index]) {
 				if (isOwn[index]) {

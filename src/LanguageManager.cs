@@ -14,9 +14,9 @@ public class LanguageManager : MonoBehaviour
         xmlDocument.XmlResolver = null;
         language = GetComponent<SettingsScript>().GetLanguage();
 
-        // On Android the language file is read through Resources; elsewhere it is read as a file
-        // from the Resources folder under the data path.
-        if (Application.platform == RuntimePlatform.Android)
+        // A built player reads the language file through Resources, where it is packed; the
+        // Windows editor reads it as a file from the Resources folder under the data path.
+        if (Application.platform != RuntimePlatform.WindowsEditor)
         {
             TextAsset xmlText = (TextAsset)Resources.Load(language, typeof(TextAsset));
             if (xmlText != null && xmlText.text != string.Empty)

@@ -140,8 +140,8 @@ public class MovingObjectsGround : MonoBehaviour {
 
     /// <summary>
     /// Picks one of two pooled objects for the current theme with even odds; when the chosen pool's
-    /// ObjectList is empty it returns and leaves newMovingObject null, so the handler tries again
-    /// on the next tick.
+    /// ObjectList is empty or has no free object it returns and leaves newMovingObject null, so the
+    /// handler tries again on the next tick.
     /// </summary>
     protected virtual void RespawnObject()
     {
@@ -218,6 +218,8 @@ public class MovingObjectsGround : MonoBehaviour {
                     }
                     break;
             }
+            if (newMovingObject == null)
+                return;
             // Parenting to the respawn point keeps the object under this lane's hierarchy, and the
             // speed rolled in OnEnable is copied onto its MovingScript.
             newMovingObject.transform.parent = respawns[respawnNum];

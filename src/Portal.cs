@@ -19,16 +19,16 @@ public class Portal : MonoBehaviour {
     }
 
     /// <summary>
-    /// On any trigger contact, plays the teleport effect, moves the player through PortalLogistic
-    /// and hides every renderer except the one for the teleport particles, so that effect stays
-    /// visible.
+    /// On the first trigger contact, plays the teleport effect, moves the player through
+    /// PortalLogistic, switches the collider off and hides every renderer except the one for the
+    /// teleport particles, so that effect stays visible.
     /// </summary>
     void OnTriggerEnter(Collider _collider)
     {
         teleportParticleSys.Play();
         activeParticles.Stop();
         portalLogistic.StartPortal();
-        thisBoxcollider.isTrigger = true;
+        thisBoxcollider.enabled = false;
         foreach(Renderer rend in thisRenderers)
         {
             if(!teleportParticleRenderer.Equals(rend))

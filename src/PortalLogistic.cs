@@ -32,7 +32,7 @@ public class PortalLogistic : MonoBehaviour {
     /// <summary>
     /// Looks forward from the player's row, starting maxCellTeleport rows ahead and stepping
     /// further while the cell in the same column is busy. The loop never stops if every row ahead
-    /// is busy, and the field keeps the larger value for later calls.
+    /// is busy.
     /// </summary>
     public void StartPortal()
     {
@@ -40,14 +40,15 @@ public class PortalLogistic : MonoBehaviour {
         int cellY = mainScript.cellYPlayerPosition;
 
         Vector2 value = Vector2.zero;
+        int cellTeleport = maxCellTeleport;
 
         while(true)
         {
-            PositionParameters[] positionParams = (PositionParameters[])grid[cellY + maxCellTeleport];
+            PositionParameters[] positionParams = (PositionParameters[])grid[cellY + cellTeleport];
             PositionParameters posParam = positionParams[cellX];
             if (posParam.busy)
             {
-                maxCellTeleport++;
+                cellTeleport++;
                 continue;
             }
             else {
@@ -63,7 +64,7 @@ public class PortalLogistic : MonoBehaviour {
         // The score rises by the number of rows skipped. A continue brings a new player, so it is read here.
         playerTransform = mainScript.GetPlayerTransform();
         playerTransform.position = new Vector3(value.x, 0.5f, value.y);
-        scoreHandler.IncreaseScore(maxCellTeleport);
+        scoreHandler.IncreaseScore(cellTeleport);
         if (mainScript.GetAchivementScript() != null)
         {
             mainScript.GetAchivementScript().IncreaseTeleportCounter();

@@ -18,6 +18,7 @@ public class ScoreHandler : MonoBehaviour {
 		{
 			// The best score is stored as a string under "Parm2" and parsed back to long.
 			recordSaved = long.Parse( ObscuredPrefs.GetString("Parm2"));
+			leaderboardScoreLink = recordSaved;
 			topScoreLabel.text = "Top: "+ recordSaved.ToString();
 		}else{
 			topScoreLabel.text = "Top: "+ recordSaved.ToString();

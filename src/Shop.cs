@@ -129,6 +129,10 @@ public class Shop : MonoBehaviour {
 			CloseCharacter (character);
 			buyButton.SetActive (true);
 			selectButton.SetActive (false);
+			characterPrice.SetActive (true);
+			buyText.SetActive (true);
+			priceImage.SetActive(true);
+			price.text = characterCost.ToString();
 		}
 	}
 

@@ -94,6 +94,28 @@ public class PlayTests
     }
 
     [Fact]
+    public void AnEnemyRoadWithNoFreeVehicleTakesOneWhenOneIsFree()
+    {
+        Play.Launch();
+        EZObjectPool[] vehicles = Play.Find("MovingObjPool").GetComponents<EZObjectPool>();
+        List<GameObject> taken = new List<GameObject>();
+        foreach (EZObjectPool pool in vehicles)
+        {
+            pool.AutoResize = false;
+            GameObject go;
+            while (pool.TryGetNextObject(new Vector3(0, 0, 500), Quaternion.identity, out go)) taken.Add(go);
+        }
+        GameObject road = Pooled("ZombieEnemyRoadPool", new Vector3(2, 0, 200));
+        Host.Run(0.5f);
+        Assert.Empty(Host.Errors);
+        GameObject tank = taken.First(v => v.name.StartsWith("TankCar"));
+        tank.SetActive(false);
+        Host.Run(0.5f);
+        Assert.True(tank.activeSelf);
+        Assert.Same(road.transform, tank.transform.parent.parent);
+    }
+
+    [Fact]
     public void PauseStopsTimeAndShowsThePauseWindowAndBackOpensTheQuitWindow()
     {
         Play.Launch();
@@ -115,7 +137,8 @@ public class PlayTests
     {
         Play.Launch();
         GameObject.FindGameObjectWithTag("StartGame").GetComponent<AchivementScript>().maxTeleport = 1;
-        int rows = 2;
+        ((PositionParameters[])M.GetGrid()[6])[3].busy = true;
+        int rows = 3;
         while (Busy(3, 4 + rows)) rows++;
         Move("Up");
         Move("Up");
@@ -124,6 +147,12 @@ public class PlayTests
         Assert.Equal(4f + rows, Player.position.z, 1);
         Assert.Equal(rows.ToString(), Play.Text("ScoreLabel"));
         Assert.Equal(100, ((SignInStandIn)Social.Active).achievements["achievement-teleportator"]);
+
+        // The next portal, with its target cell free, skips maxCellTeleport rows again.
+        ((PositionParameters[])M.GetGrid()[6 + rows])[3].busy = false;
+        Program.Tap("MainCamera", "StartPortal");
+        Assert.Equal(6 + rows, M.cellYPlayerPosition);
+        Assert.Equal((rows + 2).ToString(), Play.Text("ScoreLabel"));
         Assert.Empty(Host.Errors);
     }
 
