@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-// Jobs 11, 12 and 20: the boss fight, the boss's bullets and the achievements, through the example's scenes.
+// The boss fight, the boss's bullets and the achievements, through the example's scenes.
 public class BossTests
 {
     static MainScript M { get { return Play.Main; } }

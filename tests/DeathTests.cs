@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-// Jobs 14 and 15: death, continue and the results screen, played through the example's scenes.
+// Death, continue and the results screen, played through the example's scenes.
 public class DeathTests
 {
     const string Board = "leaderboard-best-score";

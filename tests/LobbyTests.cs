@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-// The lobby jobs: menus, free coins, settings, language, clear progress.
+// The lobby: menus, free coins, settings, language, clear progress.
 public class LobbyTests
 {
     static readonly string[] Menus = { "MainMenu", "SettingsMenu", "LanguageMenu", "ShopMenu", "AboutMenu" };

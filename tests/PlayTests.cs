@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-// Jobs 9, 10, 13, 17, 18 and 19: movement, endless map, pickups, pause and Back, portal, platforms and effects.
+// Movement, endless map, pickups, pause and Back, portal, platforms and effects.
 public class PlayTests
 {
     static MainScript M { get { return Play.Main; } }

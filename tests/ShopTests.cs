@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using UnityStandIn;
 using Xunit;
 
-// Jobs 7, 8, 16 and the in-app coin packs of job 15.
+// The shop, the character screen, the prize draw and the in-app coin packs.
 public class ShopTests
 {
     static void Coins(int n) { Play.Find("Money").GetComponent<MoneyHandler>().IncreaseMoney(n); }
