@@ -10,7 +10,7 @@ public class AdMobScript : MonoBehaviour {
     public string testDeviceId;
     private MoneyHandler moneyHandler;
 
-    private int cunterOfShow = 0;
+    private int counterOfShow = 0;
 
     private bool addMoney = false;
     private bool addMoneyOnClose = false;

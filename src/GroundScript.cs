@@ -21,7 +21,7 @@ public class GroundScript : MonoBehaviour
     private MoneyHandler moneyHandler;
     private ItemHandler itemHandler;
     private List<Vector2> positions = new List<Vector2>();
-    private List<Vector2> positionsMissileAssit = new List<Vector2>();
+    private List<Vector2> positionsMissileAssist = new List<Vector2>();
     private List<Vector2> positionsShield = new List<Vector2>();
 
     void Awake ()
@@ -173,7 +173,7 @@ public class GroundScript : MonoBehaviour
         return true;
     }
 
-    private void CreateMoney (PositionParameters[] _positionParameters, int _buildinCounter)
+    private void CreateMoney (PositionParameters[] _positionParameters, int _buildingCounter)
     {
         positions.Clear();
         foreach (PositionParameters pos in _positionParameters)
@@ -185,33 +185,33 @@ public class GroundScript : MonoBehaviour
         }
 
         // Throws if every cell in the row is busy, since positions is then empty.
-        int tempValue = UnityEngine.Random.Range(0, positions.Count);
-        Vector2 vector = positions[tempValue];
+        int positionIndex = UnityEngine.Random.Range(0, positions.Count);
+        Vector2 vector = positions[positionIndex];
 
         moneyHandler.CreateMoney(new Vector3(vector.x, 0, vector.y));
 
-        positions.RemoveAt(tempValue);
+        positions.RemoveAt(positionIndex);
     }
 
-    private void CreateMissileAssist(PositionParameters[] _positionParameters, int _buildinCounter)
+    private void CreateMissileAssist(PositionParameters[] _positionParameters, int _buildingCounter)
     {
-        positionsMissileAssit.Clear();
+        positionsMissileAssist.Clear();
 
         foreach (PositionParameters pos in _positionParameters)
         {
             if (!pos.busy)
             {
-                positionsMissileAssit.Add(pos.xCell);
+                positionsMissileAssist.Add(pos.xCell);
             }
         }
 
         // Like CreateMoney, this throws when no free cell remains.
-        int tempValue = UnityEngine.Random.Range(0, positionsMissileAssit.Count);
-        Vector2 vector = positionsMissileAssit[tempValue];
+        int positionIndex = UnityEngine.Random.Range(0, positionsMissileAssist.Count);
+        Vector2 vector = positionsMissileAssist[positionIndex];
 
         itemHandler.CreateMissileAssist(new Vector3(vector.x, 0.25f, vector.y));
 
-        positionsMissileAssit.RemoveAt(tempValue);
+        positionsMissileAssist.RemoveAt(positionIndex);
     }
 
 

@@ -15,11 +15,11 @@ public class GroundWithPlatform : MonoBehaviour
         Transform[] platformChildren = GetComponentsInChildren<Transform>();
         foreach (Transform trans in platformChildren)
         {
-            Renderer light = trans.GetComponent<Renderer>();
+            Renderer platformRenderer = trans.GetComponent<Renderer>();
 
-            if (light != null)
+            if (platformRenderer != null)
             {
-                light.material = platformMaterials[Random.Range(0, platformMaterials.Length)];
+                platformRenderer.material = platformMaterials[Random.Range(0, platformMaterials.Length)];
             }
 
             // With hoveringChance 80, values 81 to 99 pass, so about 19 percent of jump platforms

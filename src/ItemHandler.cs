@@ -13,8 +13,8 @@ public class ItemHandler : MonoBehaviour
         // the pool returns no object.
         if (Random.Range(0, 100) > missileAssistChance)
         {
-            GameObject temp;
-            missileAssistPool.TryGetNextObject(_position, Quaternion.Euler(-90, 0, 0), out temp);
+            GameObject go;
+            missileAssistPool.TryGetNextObject(_position, Quaternion.Euler(-90, 0, 0), out go);
         }
     }
 }

@@ -76,7 +76,7 @@ public class MainScript : MonoBehaviour
     /// <summary>
     /// The value is passed to Invoke, so it must stay equal to the method name eraseWarningBoss.
     /// </summary>
-    private const string ERASE_WARINIG_BOSS = "eraseWarningBoss";
+    private const string ERASE_WARNING_BOSS = "eraseWarningBoss";
 
     private List<int> enteredPositions = new List<int>();
     SortedList grid = new SortedList();
@@ -609,7 +609,7 @@ public class MainScript : MonoBehaviour
             if ((levelManager.getBossLevel() % 10).Equals(8))
             {
                 Invoke("respawnBoss", 3.0f);
-                Invoke(ERASE_WARINIG_BOSS, 2.8f);
+                Invoke(ERASE_WARNING_BOSS, 2.8f);
                 soundManager.PlayMissileAssistSound();
                 bossWarning.SetActive(true);
             }
@@ -1087,7 +1087,7 @@ public class MainScript : MonoBehaviour
             return;
         // An unfinished move is ended first, so its score and jump count are settled before the
         // saved cell is overwritten.
-        ifPlyayerInMoveThenEndMove();	//stop if current move not ended but selectable
+        ifPlayerInMoveThenEndMove();	//stop if current move not ended but selectable
         savePreviousPlayerPosition();
         previousAngle = angle;
         angle = 0;
@@ -1101,7 +1101,7 @@ public class MainScript : MonoBehaviour
         StartGame();
         if (stopGame)
             return;
-        ifPlyayerInMoveThenEndMove();	//stop if current move not ended but selectable
+        ifPlayerInMoveThenEndMove();	//stop if current move not ended but selectable
         savePreviousPlayerPosition();
         previousAngle = angle;
         angle = 180;
@@ -1115,7 +1115,7 @@ public class MainScript : MonoBehaviour
         StartGame();
         if (stopGame)
             return;
-        ifPlyayerInMoveThenEndMove();	//stop if current move not ended but selectable
+        ifPlayerInMoveThenEndMove();	//stop if current move not ended but selectable
         savePreviousPlayerPosition();
         previousAngle = angle;
         angle = 90;
@@ -1129,7 +1129,7 @@ public class MainScript : MonoBehaviour
         StartGame();
         if (stopGame)
             return;
-        ifPlyayerInMoveThenEndMove();	//stop if current move not ended but selectable
+        ifPlayerInMoveThenEndMove();	//stop if current move not ended but selectable
         savePreviousPlayerPosition();
         previousAngle = angle;
         angle = 270;
@@ -1144,7 +1144,7 @@ public class MainScript : MonoBehaviour
         cellYPlayerPositionSaved = cellYPlayerPosition;
     }
 
-    private void ifPlyayerInMoveThenEndMove()
+    private void ifPlayerInMoveThenEndMove()
     {
         if (movePlayer)
             EndMove();
@@ -1343,8 +1343,8 @@ public class MainScript : MonoBehaviour
 
     public void erasePlayerTimerStart()
     {
-        GameObject playerDeletedObj = GameObject.FindGameObjectWithTag("LevelUpParticle");
-        playerDeletedObj.AddComponent(typeof(TimeDestroyer));
+        GameObject levelUpParticle = GameObject.FindGameObjectWithTag("LevelUpParticle");
+        levelUpParticle.AddComponent(typeof(TimeDestroyer));
     }
 
     public void playShowResultSound()

@@ -53,7 +53,7 @@ public class ResultEventHandler : MonoBehaviour
 
       // Starts from the coin count already shown by srcCoin rather than reading the stored value.
       this.coin.text = srcCoin.text;
-      sinkGachaButtonState ();
+      syncGachaButtonState ();
 
    }
 
@@ -82,7 +82,7 @@ public class ResultEventHandler : MonoBehaviour
       addCoin ();
 
       coinRewardAnim.SetActive (true);
-      sinkGachaButtonState ();
+      syncGachaButtonState ();
       soundManager.PlayGetCoinSound ();
       coinScaleAnim.enabled = true;
 
@@ -105,7 +105,7 @@ public class ResultEventHandler : MonoBehaviour
 
       this.coin.text = string.Empty + totalCoin;
 
-      sinkGachaButtonState();
+      syncGachaButtonState();
 
       soundManager.PlayGetCoinSound ();
    }
@@ -114,16 +114,16 @@ public class ResultEventHandler : MonoBehaviour
    private void addCoin()
    {
       // Integer Range excludes the upper bound, so the reward is 80 to 110 coins.
-      ObscuredInt _addCoin = UnityEngine.Random.Range(80, 111);
+      ObscuredInt addedCoins = UnityEngine.Random.Range(80, 111);
 
-      ObscuredInt totalCoin = ObscuredPrefs.GetInt ("Parm1") + _addCoin;
+      ObscuredInt totalCoin = ObscuredPrefs.GetInt ("Parm1") + addedCoins;
 
       ObscuredPrefs.SetInt ("Parm1", totalCoin);
 
       this.coin.text = string.Empty + totalCoin;
 
       addCoinLabel.SetActive (true);
-      addCoinLabel.GetComponent<UILabel>().text = "+" + _addCoin;
+      addCoinLabel.GetComponent<UILabel>().text = "+" + addedCoins;
    }
 
    public void changeToInAppPanel()
@@ -187,7 +187,7 @@ public class ResultEventHandler : MonoBehaviour
    /// The gacha sprite covers the draw button: hidden (button usable) only with enough coins and no
    /// draw taken yet.
    /// </summary>
-   private void sinkGachaButtonState()
+   private void syncGachaButtonState()
    {
       ObscuredInt ownedCoins = ObscuredPrefs.GetInt("Parm1");
 

@@ -12,13 +12,13 @@ public class ScoreHandler : MonoBehaviour {
 	public UILabel topScoreLabel; // UILable контроллер лучшего рекорда 
 	
 	void Start () {
-		long leaderboardScoreLink = 0;
+		long leaderboardScore = 0;
 		
 		if (ObscuredPrefs.HasKey("Parm2"))
 		{
 			// The best score is stored as a string under "Parm2" and parsed back to long.
 			recordSaved = long.Parse( ObscuredPrefs.GetString("Parm2"));
-			leaderboardScoreLink = recordSaved;
+			leaderboardScore = recordSaved;
 			topScoreLabel.text = "Top: "+ recordSaved.ToString();
 		}else{
 			topScoreLabel.text = "Top: "+ recordSaved.ToString();
@@ -27,7 +27,7 @@ public class ScoreHandler : MonoBehaviour {
 		GameObject startGameBlock = GameObject.FindGameObjectWithTag ("StartGame");
 		if(startGameBlock != null){
 			googleServiceScript = startGameBlock.GetComponent<GoogleServiceScript>();
-			googleServiceScript.SendScore(leaderboardScoreLink);
+			googleServiceScript.SendScore(leaderboardScore);
 		}
 	}
 

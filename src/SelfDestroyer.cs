@@ -17,7 +17,7 @@ public class SelfDestroyer : MonoBehaviour {
    private IEnumerator destroyByDistance()
    {
       // The distance is checked once a second, so removal can come up to a second late.
-      WaitForSeconds randomSecWait = new WaitForSeconds(1);
+      WaitForSeconds secWait = new WaitForSeconds(1);
 
       while (true)
       {
@@ -27,7 +27,7 @@ public class SelfDestroyer : MonoBehaviour {
             Destroy(this.gameObject);
          }
 
-         yield return randomSecWait;
+         yield return secWait;
       }
    }
 }

@@ -61,10 +61,10 @@ public class Shake : MonoBehaviour
    /// Starts a shake; a call during a running shake restarts the amplitude but keeps the step
    /// count.
    /// </summary>
-   public void setShake(float someY, float somePivotY)
+   public void setShake(float _shakeY, float _pivotY)
    {
-      pivotY = somePivotY;
-      shakeY = someY;
+      pivotY = _pivotY;
+      shakeY = _shakeY;
       shaking = true; 	
    }
 }

@@ -14,7 +14,7 @@ public class Shooter : MonoBehaviour
    private MainScript mainScript;
    private Transform target;
 
-   private int oneShoting = 10;
+   private int bulletsPerShot = 10;
    private float speed = 5f;
 
    private Vector3 firePositionVector;
@@ -46,13 +46,13 @@ public class Shooter : MonoBehaviour
             switch (shot)
             {
                case Shot.Circular:
-                  circularShot(this.oneShoting, this.speed);
+                  circularShot(this.bulletsPerShot, this.speed);
                   break;
                case Shot.Aiming:
                   var i = 0;
-                  // Aimed bursts fire oneShoting bullets 0.3 s apart, so a burst takes about 3 s
+                  // Aimed bursts fire bulletsPerShot bullets 0.3 s apart, so a burst takes about 3 s
                   // on top of the wait.
-                  while (i < this.oneShoting)
+                  while (i < this.bulletsPerShot)
                   {
                      aimingShot(this.speed);
                      yield return waitBetweenBulletInterval;

@@ -145,15 +145,15 @@ public class Shop : MonoBehaviour {
 	string BuildDefaultStr(){
 		string newStr = string.Empty;
 		for(int i = 0; i < allCharacters.Count; i++){
-			GameObject tmp = (GameObject) allCharacters.GetByIndex(i);
+			GameObject listedCharacter = (GameObject) allCharacters.GetByIndex(i);
 
 			// cоздать строковую запись 
-			if(tmp.CompareTag("Robomorpher")){
+			if(listedCharacter.CompareTag("Robomorpher")){
 				// Robomorpher is the only character open by default. For example, tags A and B
 				// give "A?-----&B?-----&".
-				newStr = newStr + tmp.tag + "?"+ opened +"&"; 
+				newStr = newStr + listedCharacter.tag + "?"+ opened +"&"; 
 			}else {
-				newStr = newStr + tmp.tag + "?"+ closed +"&";
+				newStr = newStr + listedCharacter.tag + "?"+ closed +"&";
 			}
 		}
 		return newStr;
@@ -172,10 +172,10 @@ public class Shop : MonoBehaviour {
 
 			// списиок id type: character?close&let?open
 			// преобразовать строковый список в список свойств 
-			string[] listTmp = openedCharacters.Split (new string[]{"&"}, StringSplitOptions.RemoveEmptyEntries);
+			string[] entries = openedCharacters.Split (new string[]{"&"}, StringSplitOptions.RemoveEmptyEntries);
 
 			//проанализировать каждый идентификатор на открыт или нет
-			foreach(string str in listTmp){
+			foreach(string str in entries){
 				// Each entry must contain "?", since IndexOf returns -1 otherwise and Substring
 				// throws. A duplicated tag makes Add throw.
 				int index = str.IndexOf("?");
