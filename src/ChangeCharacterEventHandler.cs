@@ -124,7 +124,7 @@ public class ChangeCharacterEventHandler : MonoBehaviour {
 		for (int index = 0; index < isOwn.Length; index++) {
 			// Keys run from "Character1" to "Character42", and only a stored value of 1 counts as
 			// owned.
-			isOwn[index] = (ObscuredPrefs.GetInt(CHARACTER + (index+1)).Equals(1)) ? true : false;
+			isOwn[index] = ObscuredPrefs.GetInt(CHARACTER + (index+1)).Equals(1);
 		}
 	}
 
@@ -569,9 +569,8 @@ public class ChangeCharacterEventHandler : MonoBehaviour {
 	/// </summary>
 	private void disableRenderer(int characterIndex) {
 		MeshRenderer[] renderers = characterList [characterIndex].transform.GetComponentsInChildren<MeshRenderer> ();
-		string test = "Standard";
 		for (int index = 0; index < renderers.Length; index++) {
-			renderers [index].material.shader = Shader.Find (test);
+			renderers [index].material.shader = Shader.Find ("Standard");
 			renderers [index].material.color = disableColor;
 		}
 	}

@@ -39,7 +39,7 @@ public class GroundScript : MonoBehaviour
 
         SortedList grid = mainScript.GetGrid();
         int lastGridLine = mainScript.GetLastGridLine();
-        PositionParameters[] gridLine = (PositionParameters[])grid[(int)lastGridLine];
+        PositionParameters[] gridLine = (PositionParameters[])grid[lastGridLine];
 
         // Random.Range with ints excludes the upper bound, so with 2 and 7 a row gets 2 to 6
         // building attempts; attempts rejected by UniqueValue place nothing.
@@ -74,8 +74,8 @@ public class GroundScript : MonoBehaviour
 
         // The modified row is removed and re-added under the same key so the SortedList holds the
         // updated array.
-        grid.Remove((int)lastGridLine);
-        grid.Add((int)lastGridLine, gridLine);
+        grid.Remove(lastGridLine);
+        grid.Add(lastGridLine, gridLine);
     }
 
     public void buildBuilingInMap (int gridLine)
@@ -84,8 +84,7 @@ public class GroundScript : MonoBehaviour
 
         SortedList grid = mainScript.GetGrid();
 
-        int lastGridLine = gridLine;
-        PositionParameters[] currentGridLine = (PositionParameters[])grid[(int)lastGridLine];
+        PositionParameters[] currentGridLine = (PositionParameters[])grid[gridLine];
 
         int buildingNumber = UnityEngine.Random.Range(minBuildingNumber, maxBuildingNumber);
         int[] buildingPositions = new int[buildingNumber];
@@ -130,8 +129,8 @@ public class GroundScript : MonoBehaviour
         CreateMoney(currentGridLine, 1);
         CreateMissileAssist(currentGridLine, 1);
 
-        grid.Remove((int)lastGridLine);
-        grid.Add((int)lastGridLine, currentGridLine);
+        grid.Remove(gridLine);
+        grid.Add(gridLine, currentGridLine);
     }
 
     /// <summary>

@@ -197,7 +197,7 @@ public class MainScript : MonoBehaviour
         setMissileParticle(charactersScript.CurrentCharacter);
 
         // start helli
-        enemyHelliTransform = GameObject.FindGameObjectWithTag("EnemyHelli").GetComponent<Transform>();
+        enemyHelliTransform = GameObject.FindGameObjectWithTag("EnemyHelli").transform;
         helliShaker = GameObject.FindGameObjectWithTag("EnemyHelli").GetComponent<Shake>();
         helliPivotY = GameObject.FindGameObjectWithTag("EnemyHelli").transform.localPosition.y;
 
@@ -317,8 +317,7 @@ public class MainScript : MonoBehaviour
         {
             if (playerTransform.position.y < 0.1f)
             {
-                float force = characteristics.jumpForce;
-                characterRigidbody.AddForce(Vector3.up * force, ForceMode.Impulse);
+                characterRigidbody.AddForce(Vector3.up * characteristics.jumpForce, ForceMode.Impulse);
             }
         }
         characterLogistic.StartJumpAction();
@@ -503,7 +502,7 @@ public class MainScript : MonoBehaviour
         {
             // After a respawn the boss eases toward local z 11 at 9 × helliSpeed. Within 0.2 of
             // it, tracking and missile firing resume.
-            enemyHelliTransform.localPosition = Vector3.Lerp(enemyHelliTransform.localPosition, new Vector3(enemyHelliTransform.transform.localPosition.x, enemyHelliTransform.transform.localPosition.y, 11.0f), helliSpeed * 9.0f * Time.deltaTime);
+            enemyHelliTransform.localPosition = Vector3.Lerp(enemyHelliTransform.localPosition, new Vector3(enemyHelliTransform.localPosition.x, enemyHelliTransform.localPosition.y, 11.0f), helliSpeed * 9.0f * Time.deltaTime);
             if(Mathf.Abs(enemyHelliTransform.localPosition.z - 11.0f) < 0.2f)
             {
                 isBossMoveFirstPosition = true;
@@ -589,7 +588,7 @@ public class MainScript : MonoBehaviour
             
             // The HUD is moved far off screen as well as deactivated.
             enemyHud.transform.localPosition = new Vector3(1000, 1000, 0); //boss hp bar is on that position, so hide it
-            enemyHud.transform.gameObject.SetActive(false);
+            enemyHud.gameObject.SetActive(false);
             isAliveBoss = false;    //stop boss moving
             enemyHelliTransform.GetComponentsInChildren<ParticleSystem>()[0].Play();
             enemyHelliTransform.GetComponent<DeadAnim>().playDeadAnim();
@@ -661,7 +660,7 @@ public class MainScript : MonoBehaviour
         enemyHelliTransform = boss.transform;
         helliShaker = boss.GetComponent<Shake>();
         isAliveBoss = true;
-        enemyHud.transform.gameObject.SetActive(true);
+        enemyHud.gameObject.SetActive(true);
         enemyHud.GetComponent<UIFollowTarget>().target = enemyHelliTransform;
         enemyHud.initHud(levelManager.getBossLevel(), levelManager.getBossHealth());
         isBossMoveFirstPosition = false;
@@ -846,7 +845,7 @@ public class MainScript : MonoBehaviour
         }
     }
 
-    private void buildMap(GameObject oneGridSection, EZObjectPools.EZObjectPool mapPool) {
+    private void buildMap(GameObject oneGridSection, EZObjectPool mapPool) {
         GameObject go;
         // New ground is placed at z = lastGridLine + 1, one line past the data just added.
         mapPool.TryGetNextObject(new Vector3(groundOffset, -0.2f, lastGridLine + 1), oneGridSection.transform.rotation, out go);
@@ -983,8 +982,7 @@ public class MainScript : MonoBehaviour
             return false;
         }
 
-        PositionParameters currentParameters;
-        currentParameters = currentOnLinePositions[cellXPlayerPosition];
+        PositionParameters currentParameters = currentOnLinePositions[cellXPlayerPosition];
 
         // A busy cell counts as blocked; the caller then restores the saved cell.
         if (currentParameters.busy)
@@ -1205,14 +1203,14 @@ public class MainScript : MonoBehaviour
             deadPlayerAnim.GetComponentInChildren<UISprite>().enabled = true;
             makeSmokeOnDeadBody();
             // The retag lets stopPlayerDeadAnim find this object after the player HUD tag is gone.
-            deadPlayerAnim.gameObject.tag = "DeadAnim";
+            deadPlayerAnim.tag = "DeadAnim";
             DeadOnce = true;
         }
     }
 
     private void stopPlayerDeadAnim()
     {
-        Destroy(GameObject.FindGameObjectWithTag("DeadAnim").gameObject);
+        Destroy(GameObject.FindGameObjectWithTag("DeadAnim"));
     }
 
     public void showResult()
@@ -1279,7 +1277,7 @@ public class MainScript : MonoBehaviour
         // The old body is tagged Dead only for deaths other than UFO or bullet.
         if (!isKidnappedByUFO && !isDeadFromBullet)
         {
-            player.gameObject.tag = "Dead";
+            player.tag = "Dead";
         }
         player = charactersScript.GetCurrentCharacter();
         if (!isKidnappedByUFO)
@@ -1405,10 +1403,10 @@ public class MainScript : MonoBehaviour
         List<GameObject> bulletList = bulletPool.ObjectList;
         for (int i = 0; i < bulletList.Count; i++)
         {
-            if (bulletList[i].gameObject.activeInHierarchy)
+            if (bulletList[i].activeInHierarchy)
             {
                 bulletList[i].GetComponent<Rigidbody>().velocity = Vector3.zero;
-                bulletList[i].gameObject.SetActive(false);
+                bulletList[i].SetActive(false);
             }
         }
     }

@@ -155,13 +155,13 @@ public class MovingObjectsGround : MonoBehaviour {
                         {
                             if (!tankPool.ObjectList.Count.Equals(0))
                                 tankPool.TryGetNextObject(respawns[respawnNum].position,
-                                    Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles + Quaternion.Euler(0f, 0, 0f).eulerAngles), out newMovingObject);
+                                    Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles), out newMovingObject);
                             else
                                 return;
                         }
                         else if (!FuelTruckPool.ObjectList.Count.Equals(0))
                             FuelTruckPool.TryGetNextObject(respawns[respawnNum].position,
-                                Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles + Quaternion.Euler(0f, 0, 0f).eulerAngles), out newMovingObject);
+                                Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles), out newMovingObject);
                         else
                             return;
                     }
@@ -172,13 +172,13 @@ public class MovingObjectsGround : MonoBehaviour {
                         {
                             if (!chickenPool.ObjectList.Count.Equals(0))
                                 chickenPool.TryGetNextObject(respawns[respawnNum].position,
-                                    Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles + Quaternion.Euler(0f, 0, 0f).eulerAngles), out newMovingObject);
+                                    Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles), out newMovingObject);
                             else
                                 return;
                         }
                         else if (!BunkBedPool.ObjectList.Count.Equals(0))
                             BunkBedPool.TryGetNextObject(respawns[respawnNum].position,
-                                Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles + Quaternion.Euler(0f, 0, 0f).eulerAngles), out newMovingObject);
+                                Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles), out newMovingObject);
                         else
                             return;
                     }
@@ -189,13 +189,13 @@ public class MovingObjectsGround : MonoBehaviour {
                         {
                             if (!tractorPool.ObjectList.Count.Equals(0))
                                 tractorPool.TryGetNextObject(respawns[respawnNum].position,
-                                    Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles + Quaternion.Euler(0f, 0, 0f).eulerAngles), out newMovingObject);
+                                    Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles), out newMovingObject);
                             else
                                 return;
                         }
                         else if (!RedTruckPool.ObjectList.Count.Equals(0))
                             RedTruckPool.TryGetNextObject(respawns[respawnNum].position,
-                                Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles + Quaternion.Euler(0f, 0, 0f).eulerAngles), out newMovingObject);
+                                Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles), out newMovingObject);
                         else
                             return;
                     }
@@ -206,13 +206,13 @@ public class MovingObjectsGround : MonoBehaviour {
                         {
                             if (!sailBoatPool.ObjectList.Count.Equals(0))
                                 sailBoatPool.TryGetNextObject(respawns[respawnNum].position,
-                                    Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles + Quaternion.Euler(0f, 0, 0f).eulerAngles), out newMovingObject);
+                                    Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles), out newMovingObject);
                             else
                                 return;
                         }
                         else if (!ContainerShipPool.ObjectList.Count.Equals(0))
                             ContainerShipPool.TryGetNextObject(respawns[respawnNum].position,
-                                Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles + Quaternion.Euler(0f, 0, 0f).eulerAngles), out newMovingObject);
+                                Quaternion.Euler(respawns[respawnNum].rotation.eulerAngles), out newMovingObject);
                         else
                             return;
                     }

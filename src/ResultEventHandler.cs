@@ -150,7 +150,7 @@ public class ResultEventHandler : MonoBehaviour
          if (ownedCoins >= NEED_MONEY)
          {
             // Interstitials are skipped while the stored retention value is above zero.
-            if ((ObscuredInt)ObscuredPrefs.GetInt(WILL_SHOW_AFTER_RETENSION_KEY) <= 0)
+            if (ObscuredPrefs.GetInt(WILL_SHOW_AFTER_RETENSION_KEY) <= 0)
             {
                // Counts down 2, 1, 0 between draws, so an interstitial shows on every third
                // qualifying draw.

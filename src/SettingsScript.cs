@@ -31,7 +31,6 @@ public class SettingsScript : MonoBehaviour {
 		if (ObscuredPrefs.HasKey ("Shadows")) {
 			shadows = bool.Parse( ObscuredPrefs.GetString( "Shadows"));
 		} else {
-			shadows = false;
 			// With no stored value, shadows default to on.
 			shadows = true;
 		}
