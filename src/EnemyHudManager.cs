@@ -51,15 +51,15 @@ public class EnemyHudManager : MonoBehaviour {
 	/// and 30 is returned.
 	/// </summary>
 	public int applyDamage(int _damage) {
-		int overDamage = _damage;
+		int absorbedDamage = _damage;
 		currentEnergy = currentEnergy - _damage;
 		if (currentEnergy < 0) {
-			overDamage += (int)currentEnergy;
+			absorbedDamage += (int)currentEnergy;
 			currentEnergy = 0;
 		}
 		energyBar.value = (float) (currentEnergy / maxEnergy);
 		animEnergyText.MoveToTime (0, (int)currentEnergy);
-		return overDamage;
+		return absorbedDamage;
 	}
 
 	public bool isCurrentEnergyZero() {

@@ -539,21 +539,21 @@ public class MainScript : MonoBehaviour
 
     /*
      * Damage helli, if hp reaches 0 then the boss dies and is respawned
-     * @return damage warning count from the enemy hud
+     * @return the damage the enemy hud absorbed
      */
 
     public int helliIsDamaged(bool isAssistMissile = false)
     {
         //if missile is from assist equip, apply damage amoun
-        int damageWarningCount;
+        int absorbedDamage;
 
         if (isAssistMissile)
         {
-            damageWarningCount = enemyHud.applyDamage(levelManager.getAssistMissileDamage());
+            absorbedDamage = enemyHud.applyDamage(levelManager.getAssistMissileDamage());
         }
         else
         {
-            damageWarningCount = enemyHud.applyDamage(levelManager.getMissileDamage());
+            absorbedDamage = enemyHud.applyDamage(levelManager.getMissileDamage());
         }
 
         // On the first theme indexOfBoss starts at 1, so 1 is subtracted to keep navigation
@@ -630,7 +630,7 @@ public class MainScript : MonoBehaviour
             }
         }
 
-        return damageWarningCount;
+        return absorbedDamage;
     }
 
     private void eraseWarningBoss() {
